@@ -375,7 +375,7 @@ namespace cyriLix
 
 		/// <summary>
 		/// Binds the detail text boxes to the current grid row. Adding a binding to a text box that
-		/// already has one for "Text" throws. The catch checks for "bindings" in the message,
+		/// already has one for "Text" throws. The catch checks for "binding" in the message,
 		/// clears every box, and calls itself again to bind fresh.
 		/// </summary>
 		private void bindControls()
@@ -400,9 +400,9 @@ namespace cyriLix
 			}
 			catch (Exception e)
 			{
-				// IndexOf has to be greater than 0, so a message that starts with "bindings" does
+				// IndexOf has to be greater than 0, so a message that starts with "binding" does
 				// not match and the exception is swallowed without rebinding.
-				if (e.Message.IndexOf("bindings") > 0)
+				if (e.Message.IndexOf("binding") > 0)
 				{
 					tbItemNumber.DataBindings.Clear();
 					tbDescription.DataBindings.Clear();
@@ -865,6 +865,7 @@ namespace cyriLix
 			this.dgStockTakeResults.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
 																											this.dataGridTableStyle1});
 			this.dgStockTakeResults.Navigate += new System.Windows.Forms.NavigateEventHandler(this.dgStockTakeResults_Navigate);
+			this.dgStockTakeResults.MouseUp += new System.Windows.Forms.MouseEventHandler(this.dgStockTakeResults_MouseUp);
 			// 
 			// dataGridTableStyle1
 			// 
@@ -1696,9 +1697,8 @@ namespace cyriLix
 			this.Cursor = Cursors.WaitCursor;
 			LockControls(false);
 
-			// A negative CurrentRowIndex means the grid is empty, and that is reported as nothing
-			// to apply.
-			if (dgStockTakeResults.CurrentRowIndex >= 0)
+			// An empty grid is reported as nothing to apply.
+			if (dtParent.Rows.Count > 0)
 			{
 
 				bDone = true;
@@ -1809,7 +1809,7 @@ namespace cyriLix
 		{
 			this.Cursor = Cursors.WaitCursor;
 
-			if (dgStockTakeResults.CurrentRowIndex >= 0)
+			if (dtParent.Rows.Count > 0)
 			{
 				string ReportFile = null;
 				if (Preview)
@@ -1829,7 +1829,7 @@ namespace cyriLix
 		{
 			this.Cursor = Cursors.WaitCursor;
 
-			if (dgStockTakeResults.CurrentRowIndex >= 0)
+			if (dtParent.Rows.Count > 0)
 			{
 				string ReportFile = null;
 				if (Preview)
@@ -1848,7 +1848,7 @@ namespace cyriLix
 		private void PrintProposedStockAdjustments_Click(object sender, System.EventArgs e)
 		{
 			this.Cursor = Cursors.WaitCursor;
-			if (dgStockTakeResults.CurrentRowIndex >= 0)
+			if (dtParent.Rows.Count > 0)
 			{
                 if (ConfigurationSettings.AppSettings[pelneBex.PreviewStkAdj] == "Y")
 				{

@@ -73,7 +73,7 @@ namespace cyriLix
 			this.cmbUploadReference.Name = "cmbUploadReference";
 			this.cmbUploadReference.Size = new System.Drawing.Size(158, 21);
 			this.cmbUploadReference.TabIndex = 1;
-			this.cmbUploadReference.ValueMember = "Table.BatchRef";
+			this.cmbUploadReference.ValueMember = "BatchRef";
 			// 
 			// label7
 			// 
