@@ -438,8 +438,12 @@ namespace cyriLix
 			if (cmbGoodsInReferenceNumbers.SelectedValue != null)
 			{
 				daReceipt.SelectCommand.Parameters[GetReceipt.Params.ReferenceNumber].Value = cmbGoodsInReferenceNumbers.SelectedValue;
+				// Mono's read-only DataGrid misses rows filled in while it is bound, so the grid is
+				// bound again after the fill.
+				dgReceipts.DataSource = null;
 				dsReceipt1.Clear();
 				daReceipt.Fill(dsReceipt1);
+				dgReceipts.DataSource = dsReceipt1.spGetReceipt;
 			}
 			else dsReceipt1.Clear();
 		}
