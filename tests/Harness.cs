@@ -36,8 +36,9 @@ namespace cyriLix.Tests
 			return table.Rows.Count == 0 ? null : table.Rows[0][0];
 		}
 
-		/// <summary>Three items (one serially tracked, one under analysis ACC/CHG), their stock,
-		/// two upload batches counting P100 twice, and two goods-in references.</summary>
+		/// <summary>Three items (one serially tracked, one under analysis ACC/CHG), their free stock,
+		/// two upload batches counting free P100 twice (and once in disposition D), and two goods-in
+		/// references.</summary>
 		public static void Seed()
 		{
 			Query(@"DELETE FROM Items; DELETE FROM StockLevels; DELETE FROM HandsetStockTakeResults;
@@ -49,7 +50,7 @@ namespace cyriLix.Tests
 				INSERT INTO AnalysisCodes2 VALUES ('ACC', 'CHG', 'Chargers');
 				INSERT INTO StockLevels VALUES ('P100', '', 'S', 5), ('H200', 'SN0001', 'S', 1), ('A300', '', 'S', 10);
 				INSERT INTO HandsetStockTakeResults (BatchRef, ItemNumber, SerialNumber, Disposition, Quantity)
-					VALUES ('B1', 'P100', '', 'S', 2), ('B2', 'P100', '', 'S', 1), ('B1', 'H200', 'SN0001', 'S', 1), ('B1', 'A300', '', 'S', 7);
+					VALUES ('B1', 'P100', '', 'S', 2), ('B2', 'P100', '', 'S', 1), ('B1', 'H200', 'SN0001', 'S', 1), ('B1', 'A300', '', 'S', 7), ('B2', 'P100', '', 'D', 4);
 				INSERT INTO GoodsIn (ReferenceNo, ItemNumber, SerialNumber, Quantity)
 					VALUES ('GRN1', 'P100', '', 4), ('GRN1', 'H200', 'SN0002', 1), ('GRN2', 'A300', '', 3)");
 		}

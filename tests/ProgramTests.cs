@@ -108,7 +108,7 @@ namespace cyriLix.Tests
 				}))
 				UI.Menu(form, "A&bout");
 			Assert.Equal("fenroza :: Sample Stores", title);
-			Assert.Equal("Version " + Application.ProductVersion, version);
+			Assert.Equal("Version 1.0.0", version);
 		}
 
 		[Fact]
