@@ -1946,6 +1946,10 @@ namespace cyriLix
 		{
 			Form config = new Config();
 			config.ShowDialog();
+			// Config's Update calls Application.Exit, which disposes this window; under Mono the
+			// dialog's loop takes the quit message and this one would wait on, so end it here.
+			if (this.IsDisposed)
+				Environment.Exit(0);
 		}
 
 		private void StockDispositionFilterChanged(object sender, System.EventArgs e)

@@ -10,21 +10,46 @@ namespace cyriLix.Tests
 {
 	public class ProgramTests
 	{
-		/// <summary>Run as a copy of the program's folder (see ConfigurationUpdateRewritesTheConfig):
-		/// the program starts unconfigured, and the user presses Update on its Configuration
-		/// dialog and OK on the restart notice.</summary>
-		static void Main()
+		/// <summary>Run as a copy of the program's folder (see RunConfigurationUpdate): the user
+		/// presses Update on the Configuration dialog and OK on the restart notice. The dialog
+		/// opens by itself on an unconfigured program, or from the menu when an argument is given.</summary>
+		static void Main(string[] args)
 		{
+			mainForm form = new mainForm();
+			if (args.Length > 0)
+				form.Shown += delegate { form.BeginInvoke(new MethodInvoker(delegate { UI.Menu(form, "&Configuration"); })); };
 			using (new Dialogs((Action<Form>)delegate(Form config) { UI.Click(config, "btnUpdate"); }, "OK"))
-				Application.Run(new mainForm());
+				Application.Run(form);
 		}
 
 		[Fact]
 		public void ConfigurationUpdateRewritesTheConfig()
 		{
-			// Update writes beside Application.ExecutablePath, so it runs in a process of its own.
+			string dir;
+			XmlDocument doc = RunConfigurationUpdate("N", out dir);
+			Assert.Equal("Y", Setting(doc, "configured").Value);
+			Assert.Equal(dir + "\\Reports\\", Setting(doc, "reportsdir").Value);
+			Assert.Equal("127.0.0.1,14331", Setting(doc, "server").Value);
+			Assert.Equal("tests", Setting(doc, "uid").Value);
+			Assert.Equal("N", Setting(doc, "previewbarcode").Value);
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void ConfigurationUpdateFromTheMenuEndsTheProgram()
+		{
+			string dir;
+			XmlDocument doc = RunConfigurationUpdate("Y", out dir);
+			Assert.Equal(dir + "\\Reports\\", Setting(doc, "reportsdir").Value);
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>Update writes beside Application.ExecutablePath, so the program runs from a copy
+		/// of this folder in a process of its own (see Main); returns its .config once it exits.</summary>
+		private static XmlDocument RunConfigurationUpdate(string configured, out string dir)
+		{
 			Db.Seed();
-			string dir = Path.Combine(Path.GetTempPath(), "cyriLix-config-" + Guid.NewGuid().ToString("N"));
+			dir = Path.Combine(Path.GetTempPath(), "cyriLix-config-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
 				File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
@@ -33,23 +58,18 @@ namespace cyriLix.Tests
 			doc.Load(Path.Combine(dir, "cyriLix.exe.config"));
 			foreach (string key in new[] { "server", "database", "uid", "pwd" })
 				Setting(doc, key).Value = System.Configuration.ConfigurationSettings.AppSettings[key];
-			Setting(doc, "configured").Value = "N";
+			Setting(doc, "configured").Value = configured;
 			Setting(doc, "reportsdir").Value = "C:\\";
 			doc.Save(config);
 
-			Process child = Process.Start(new ProcessStartInfo("mono", Path.Combine(dir, "cyriLix.Tests.exe")) { UseShellExecute = false });
-			bool exited = child.WaitForExit(120000);
+			string args = Path.Combine(dir, "cyriLix.Tests.exe") + (configured == "Y" ? " menu" : "");
+			Process child = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false });
+			bool exited = child.WaitForExit(60000);
 			if (!exited)
 				child.Kill();
 			Assert.True(exited);
-
 			doc.Load(config);
-			Assert.Equal("Y", Setting(doc, "configured").Value);
-			Assert.Equal(dir + "\\Reports\\", Setting(doc, "reportsdir").Value);
-			Assert.Equal("127.0.0.1,14331", Setting(doc, "server").Value);
-			Assert.Equal("tests", Setting(doc, "uid").Value);
-			Assert.Equal("N", Setting(doc, "previewbarcode").Value);
-			Directory.Delete(dir, true);
+			return doc;
 		}
 
 		private static XmlAttribute Setting(XmlDocument doc, string key)
