@@ -386,13 +386,15 @@ namespace cyriLix
 			node.Value = "Y";
 			try
 			{
-				// On a failed save the program stays open and the file keeps its old contents.
+				// On a failed save the error is shown, the program stays open and the file keeps
+				// its old contents.
 				doc.Save(myFileName);
 				System.Windows.Forms.Application.Exit();
 			}
 			catch (Exception ex)
 			{
 				string msg = ex.Message;
+				MessageBox.Show("The following error occurred:\n\n" + msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 	}

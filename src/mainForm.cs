@@ -124,7 +124,10 @@ namespace cyriLix
 			// the string built from app settings.
 			setConnectionString(conn);
 
-			ClearDown();
+			// An unconfigured program has no database to clear down yet; Load opens the
+			// Configuration dialog first.
+			if (ConfigurationSettings.AppSettings[pelneBex.Configured] == "Y")
+				ClearDown();
 		}
 
 		protected override void Dispose( bool disposing )
@@ -168,11 +171,17 @@ namespace cyriLix
 		private void ClearDown()
 		{
 			conn.Open();
-			SqlCommand cmdCleardown = new SqlCommand();
-			cmdCleardown.Connection = conn;
-			cmdCleardown.CommandText = "EXECUTE spCleardown";
-			cmdCleardown.ExecuteNonQuery();
-			conn.Close();
+			try
+			{
+				SqlCommand cmdCleardown = new SqlCommand();
+				cmdCleardown.Connection = conn;
+				cmdCleardown.CommandText = "EXECUTE spCleardown";
+				cmdCleardown.ExecuteNonQuery();
+			}
+			finally
+			{
+				conn.Close();
+			}
 		}
 
 		/*****************************************************************
@@ -324,7 +333,7 @@ namespace cyriLix
 			gbAnalysisFilter.Enabled = bEnabled;
 			groupBox3.Enabled = bEnabled;
 			gbAdjustments.Enabled = bEnabled;
-			btnShowBreakDown.Enabled = bEnabled;
+			btnShowBreakDown.Enabled = false;
 
 			if (bEnabled && mbMultiButtonEnabled)
 				this.btnShowBreakDown.Enabled = true;
@@ -384,8 +393,10 @@ namespace cyriLix
 			{
 				dgStockTakeResults.Select(0);   // Default to first row.
 				bindingManager = this.BindingContext[dgStockTakeResults.DataSource];
-				// A new PositionChanged handler is attached on every call, so moving the grid row
-				// keeps the detail boxes and the breakdown button in step.
+				// The PositionChanged handler is attached once a manager (the retry below binds the
+				// same one again), so moving the grid row keeps the detail boxes and the breakdown
+				// button in step.
+				bindingManager.PositionChanged -= new System.EventHandler(RowChanged);
 				bindingManager.PositionChanged += new System.EventHandler(RowChanged);				
 
 				tbItemNumber.DataBindings.Add("Text",dtParent,DataTables.Parent.FieldName.ItemNumber);
@@ -480,8 +491,12 @@ namespace cyriLix
 
 		#region Stock Adjustment Routine
 
-		private void applyStockAdjustments()
+		/// <summary>
+		/// Returns true only when the stock take procedure ran; a failure is shown to the user.
+		/// </summary>
+		private bool applyStockAdjustments()
 		{
+			bool applied = false;
 			Cursor = Cursors.WaitCursor;
 			SetConnection(setConnection.Open);
 			
@@ -515,16 +530,19 @@ namespace cyriLix
 				cmd.Parameters.Add("@Analysis1",Analysis1);
 				cmd.Parameters.Add("@Analysis2",Analysis2);
 				cmd.ExecuteNonQuery();
+				applied = true;
 			}
 			catch (Exception ex)
 			{
-				// A failure is only written to the console. The caller still reports "Adjustments
-				// applied." afterwards.
+				// A failure, a connection that did not open among them, is shown, and the caller
+				// does not report "Adjustments applied.".
 				System.Console.WriteLine(ex.Message);
+				MessageBox.Show("The following error occurred:\n\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			SetConnection(setConnection.Closed);
 
 			Cursor = Cursors.Default;
+			return applied;
 		}
 
 		#endregion
@@ -1554,12 +1572,16 @@ namespace cyriLix
 		{
 			
             // Anything other than "Y" in the Configured setting opens the Config dialog first. If
-            // that dialog is cancelled, Exit is requested, but the rest of Load still runs.
+            // that dialog is closed, by Update or otherwise, Exit is requested and Load goes no
+            // further, as the database may not be set up yet.
             if (ConfigurationSettings.AppSettings["Configured"] != "Y") 
 			{
                 System.Windows.Forms.Form config = new Config();
                 if (config.ShowDialog() != DialogResult.OK)
+				{
 					System.Windows.Forms.Application.Exit();
+					return;
+				}
 			}
 			
 			this.Cursor = Cursors.AppStarting;
@@ -1596,11 +1618,18 @@ namespace cyriLix
 			{
 				cmdRemoveReceipt.Parameters[StoredProcs.RemoveReceipt.Params.ReferenceNumber].Value = cmbGoodsInReferenceNumbers.SelectedValue;
 				//remove receipt
-				SetConnection(setConnection.Open);
-				// Zero or fewer affected rows counts as failure, and the data is refreshed only
-				// when a removal succeeded.
-				int Rows = cmdRemoveReceipt.ExecuteNonQuery();
-				SetConnection(setConnection.Closed);
+				// Zero or fewer affected rows, or a connection that did not open, counts as
+				// failure, and the data is refreshed only when a removal succeeded.
+				int Rows = 0;
+				try
+				{
+					if (SetConnection(setConnection.Open))
+						Rows = cmdRemoveReceipt.ExecuteNonQuery();
+				}
+				finally
+				{
+					SetConnection(setConnection.Closed);
+				}
 				if (Rows<=0) MessageBox.Show("Removal of Receipt Failed !","Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning);
 				else refreshData();
 			}
@@ -1652,30 +1681,49 @@ namespace cyriLix
 
 			if (cmbGoodsInReferenceNumbers.SelectedValue != null)
 			{
-				SetConnection(setConnection.Open);
+				// The goods-in value and every line are posted in one transaction, so a failure
+				// part way leaves the whole receipt unposted, and is shown.
+				SqlTransaction transaction = null;
+				try
+				{
+					SetConnection(setConnection.Open);
+					transaction = conn.BeginTransaction();
 
-				// The goods-in value is set for the whole reference before any of its receipt
-				// lines are posted.
-				SqlCommand cmGoodsInBranchCost = new System.Data.SqlClient.SqlCommand("EXEC CG01_EPOS_SETGOODSINVALUE @ReferenceNo");
-				cmGoodsInBranchCost.Parameters.Add("@ReferenceNo", ReferenceNo);
-				cmGoodsInBranchCost.Connection = conn;
-				cmGoodsInBranchCost.ExecuteScalar();
+					// The goods-in value is set for the whole reference before any of its receipt
+					// lines are posted.
+					SqlCommand cmGoodsInBranchCost = new System.Data.SqlClient.SqlCommand("EXEC CG01_EPOS_SETGOODSINVALUE @ReferenceNo");
+					cmGoodsInBranchCost.Parameters.Add("@ReferenceNo", ReferenceNo);
+					cmGoodsInBranchCost.Connection = conn;
+					cmGoodsInBranchCost.Transaction = transaction;
+					cmGoodsInBranchCost.ExecuteScalar();
 
 				
-				//Add items to receipts
-				foreach (DataRow dr in dsReceipt1.spGetReceipt.Rows)
-				{
-					cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.ReferenceNumber].Value = dr[GetReceipt.Fields.ReferenceNumber];
-					cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.ItemNumber].Value = dr[GetReceipt.Fields.ItemNumber];
-					cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.SerialNumber].Value = dr[GetReceipt.Fields.SerialNumber];
-					cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.Quantity].Value = dr[GetReceipt.Fields.Quantity];
-					if (BarCodePrint == DialogResult.Yes)
-						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.LabelRequired].Value = 1;
-					else
-						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.LabelRequired].Value = 0;
-					cmdPostReceipt.ExecuteNonQuery();
+					//Add items to receipts
+					cmdPostReceipt.Transaction = transaction;
+					foreach (DataRow dr in dsReceipt1.spGetReceipt.Rows)
+					{
+						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.ReferenceNumber].Value = dr[GetReceipt.Fields.ReferenceNumber];
+						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.ItemNumber].Value = dr[GetReceipt.Fields.ItemNumber];
+						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.SerialNumber].Value = dr[GetReceipt.Fields.SerialNumber];
+						cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.Quantity].Value = dr[GetReceipt.Fields.Quantity];
+						if (BarCodePrint == DialogResult.Yes)
+							cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.LabelRequired].Value = 1;
+						else
+							cmdPostReceipt.Parameters[StoredProcs.PostReceipt.Params.LabelRequired].Value = 0;
+						cmdPostReceipt.ExecuteNonQuery();
+					}
+					transaction.Commit();
 				}
-				SetConnection(setConnection.Closed);
+				catch (Exception ex)
+				{
+					if (transaction != null)
+						transaction.Rollback();
+					MessageBox.Show("The following error occurred:\n\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+				finally
+				{
+					SetConnection(setConnection.Closed);
+				}
 			}
 			refreshData();
 			this.Cursor = Cursors.Default;
@@ -1739,7 +1787,7 @@ namespace cyriLix
 						System.Diagnostics.Trace.WriteLine(System.DateTime.Now.ToString() + " Error in Print on Apply:" + x2.Message);
 					}
 
-					applyStockAdjustments();
+					bDone = applyStockAdjustments();
 					this.Cursor = Cursors.Default;
 					if (bDone)
 						MessageBox.Show("Adjustments applied.", "Adjust Stock",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -1905,6 +1953,9 @@ namespace cyriLix
 			}
 			catch (Exception ex)
 			{
+				// No current row, such as an empty grid: nothing to break down.
+				btnShowBreakDown.Enabled = false;
+				mbMultiButtonEnabled = false;
 				string strMessage = ex.Message;
 			}
 		}
@@ -2004,8 +2055,8 @@ namespace cyriLix
 		{
 			try
 			{
-				// Text that is not a number makes Parse throw, and the outer catch drops the entry
-				// without any message.
+				// Text that is not a number makes Parse throw, and the outer catch shows the error;
+				// the entry is not stored.
 				int iNewAdj = int.Parse(tbNewAdjustment.Text);
 				DataRow currentRow = getStockTakeResultsSelectedRow();
 				
@@ -2027,11 +2078,14 @@ namespace cyriLix
 						sqlCmnd.Connection.Open();
 						object result = sqlCmnd.ExecuteScalar();
 						iResult = int.Parse(result.ToString());
-						sqlCmnd.Connection.Close();
 					}
 					catch
 					{
 						iResult = 0;
+					}
+					finally
+					{
+						sqlCmnd.Connection.Close();
 					}
 
 					currentRow.BeginEdit();
@@ -2054,8 +2108,14 @@ namespace cyriLix
 				sqlCmnd.Parameters.Add("@ActualAdj", iNewAdj);
 				
 				sqlCmnd.Connection.Open();
-				sqlCmnd.ExecuteNonQuery();
-				sqlCmnd.Connection.Close();
+				try
+				{
+					sqlCmnd.ExecuteNonQuery();
+				}
+				finally
+				{
+					sqlCmnd.Connection.Close();
+				}
 				// The proposed adjustment is the actual quantity minus the expected quantity. For
 				// example, expected 5 and actual 3 gives -2. The cast needs ExpectedQty to be an
 				// int column.
@@ -2066,6 +2126,7 @@ namespace cyriLix
 			catch (Exception ex)
 			{
 				string strMessage = ex.Message;
+				MessageBox.Show("The following error occurred:\n\n" + strMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			dgStockTakeResults.Focus();
 		}

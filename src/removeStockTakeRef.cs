@@ -148,14 +148,20 @@ namespace cyriLix
 				, "Remove Reference", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 			{
 				cmdRemoveUploadBatchRef.Parameters[RemoveUploadReference.Params.Reference].Value = SelectedReference;
-				SetConnection(setConnection.Open);
 				
-				// A count of zero or less is reported as a failed removal; it depends on how many
-				// rows the procedure reports.
-				int RowsAffected = cmdRemoveUploadBatchRef.ExecuteNonQuery();
-				// Closed straight after the call; an exception from ExecuteNonQuery skips this and
-				// leaves the connection open.
-				SetConnection(setConnection.Closed);
+				// A count of zero or less, or a connection that did not open, is reported as a
+				// failed removal; it depends on how many rows the procedure reports.
+				int RowsAffected = 0;
+				try
+				{
+					if (SetConnection(setConnection.Open))
+						RowsAffected = cmdRemoveUploadBatchRef.ExecuteNonQuery();
+				}
+				finally
+				{
+					// Closed after the call, whether or not it threw.
+					SetConnection(setConnection.Closed);
+				}
 
 				if(RowsAffected <= 0)
 					MessageBox.Show("Removal of Reference '" + SelectedReference + "' failed", "Remove Reference", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -75,6 +75,26 @@ namespace cyriLix.Tests
 		}
 
 		[Fact]
+		public void APostThatFailsPartWaySaysSoAndPostsNothing()
+		{
+			Db.Seed();
+			Db.Refuse("INSERT", "StockLevels", "NEW.ItemNumber = 'P100'");
+			using (mainForm form = UI.Open())
+			using (Dialogs dialogs = new Dialogs("No", "OK", "No"))
+			{
+				UI.Click(form, "PostReceipt");
+				Assert.StartsWith("Error: The following error occurred:", dialogs.Seen[1]);
+				Assert.Equal(0, Db.Scalar("SELECT COUNT(*) FROM GoodsIn WHERE Posted = 1"));
+				Assert.Equal(0, Db.Scalar("SELECT COUNT(*) FROM GoodsInValues"));
+				Assert.Equal(new[] { "GRN1", "GRN2" }, UI.Column(UI.Find<ComboBox>(form, "cmbGoodsInReferenceNumbers").DataSource, "ReferenceNo"));
+
+				Db.Query("DROP TRIGGER refuse");
+				UI.Click(form, "PostReceipt");
+				Assert.Equal(2, Db.Scalar("SELECT COUNT(*) FROM GoodsIn WHERE ReferenceNo = 'GRN1' AND Posted = 1"));
+			}
+		}
+
+		[Fact]
 		public void RemoveReceiptRemovesTheReferencesLines()
 		{
 			Db.Seed();

@@ -38,10 +38,10 @@ namespace cyriLix.Tests
 
 		/// <summary>Three items (one serially tracked, one under analysis ACC/CHG), their free stock,
 		/// two upload batches counting free P100 twice (and once in disposition D), and two goods-in
-		/// references.</summary>
+		/// references; lifts a Refuse.</summary>
 		public static void Seed()
 		{
-			Query(@"DELETE FROM Items; DELETE FROM StockLevels; DELETE FROM HandsetStockTakeResults;
+			Query(@"DROP TRIGGER IF EXISTS refuse; DELETE FROM Items; DELETE FROM StockLevels; DELETE FROM HandsetStockTakeResults;
 				DELETE FROM StockTakeBatch; DELETE FROM GoodsIn; DELETE FROM GoodsInValues;
 				DELETE FROM AnalysisCodes1; DELETE FROM AnalysisCodes2;
 				INSERT INTO Items VALUES ('P100', 'Phone Case', 2.5, 9.99, 8.99, '', '', 0),
@@ -53,6 +53,14 @@ namespace cyriLix.Tests
 					VALUES ('B1', 'P100', '', 'S', 2), ('B2', 'P100', '', 'S', 1), ('B1', 'H200', 'SN0001', 'S', 1), ('B1', 'A300', '', 'S', 7), ('B2', 'P100', '', 'D', 4);
 				INSERT INTO GoodsIn (ReferenceNo, ItemNumber, SerialNumber, Quantity)
 					VALUES ('GRN1', 'P100', '', 4), ('GRN1', 'H200', 'SN0002', 1), ('GRN2', 'A300', '', 3)");
+		}
+
+		/// <summary>The database fails the INSERTs or UPDATEs of a table's rows that fit the
+		/// condition, until Seed or "DROP TRIGGER refuse".</summary>
+		public static void Refuse(string change, string table, string condition)
+		{
+			Query("CREATE TRIGGER refuse BEFORE " + change + " ON " + table + " WHEN " + condition
+				+ " BEGIN SELECT RAISE(ABORT, 'refused'); END");
 		}
 	}
 

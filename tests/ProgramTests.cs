@@ -12,13 +12,27 @@ namespace cyriLix.Tests
 	{
 		/// <summary>Run as a copy of the program's folder (see RunConfigurationUpdate): the user
 		/// presses Update on the Configuration dialog and OK on the restart notice. The dialog
-		/// opens by itself on an unconfigured program, or from the menu when an argument is given.</summary>
+		/// opens by itself on an unconfigured program, or from the menu with the argument "menu".
+		/// With "locked" the .config is held open, as by another program, so it can't be saved: the
+		/// dialogs seen are printed, and the user closes the dialog.</summary>
 		static void Main(string[] args)
 		{
+			FileStream held = null;
+			if (Array.IndexOf(args, "locked") >= 0)
+				held = File.Open(Application.ExecutablePath + ".config", FileMode.Open, FileAccess.Read, FileShare.Read);
 			mainForm form = new mainForm();
-			if (args.Length > 0)
+			if (Array.IndexOf(args, "menu") >= 0)
 				form.Shown += delegate { form.BeginInvoke(new MethodInvoker(delegate { UI.Menu(form, "&Configuration"); })); };
-			using (new Dialogs((Action<Form>)delegate(Form config) { UI.Click(config, "btnUpdate"); }, "OK"))
+			Dialogs dialogs = null;
+			dialogs = new Dialogs((Action<Form>)delegate(Form config)
+				{
+					UI.Click(config, "btnUpdate");
+					if (held == null)
+						return;
+					Console.WriteLine(string.Join(Environment.NewLine, dialogs.Seen.ToArray()));
+					config.Close();
+				}, "OK", "OK");
+			using (dialogs)
 				Application.Run(form);
 		}
 
@@ -26,7 +40,8 @@ namespace cyriLix.Tests
 		public void ConfigurationUpdateRewritesTheConfig()
 		{
 			string dir;
-			XmlDocument doc = RunConfigurationUpdate("N", out dir);
+			RunConfigurationUpdate("", out dir, "configured", "N");
+			XmlDocument doc = Saved(dir);
 			Assert.Equal("Y", Setting(doc, "configured").Value);
 			Assert.Equal(dir + "\\Reports\\", Setting(doc, "reportsdir").Value);
 			Assert.Equal("127.0.0.1,14331", Setting(doc, "server").Value);
@@ -39,14 +54,34 @@ namespace cyriLix.Tests
 		public void ConfigurationUpdateFromTheMenuEndsTheProgram()
 		{
 			string dir;
-			XmlDocument doc = RunConfigurationUpdate("Y", out dir);
-			Assert.Equal(dir + "\\Reports\\", Setting(doc, "reportsdir").Value);
+			RunConfigurationUpdate("menu", out dir, "configured", "Y");
+			Assert.Equal(dir + "\\Reports\\", Setting(Saved(dir), "reportsdir").Value);
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void AFirstStartWithNoDatabaseSettingsOpensConfiguration()
+		{
+			string dir;
+			RunConfigurationUpdate("", out dir, "configured", "N", "server", "", "database", "", "uid", "", "pwd", "");
+			Assert.Equal("Y", Setting(Saved(dir), "configured").Value);
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void AConfigurationThatCannotBeSavedSaysSo()
+		{
+			// (Mono empties a file that it fails to open for a save, so the .config isn't looked at.)
+			string dir;
+			string said = RunConfigurationUpdate("locked", out dir, "configured", "N");
+			Assert.Contains("Error: The following error occurred:", said);
 			Directory.Delete(dir, true);
 		}
 
 		/// <summary>Update writes beside Application.ExecutablePath, so the program runs from a copy
-		/// of this folder in a process of its own (see Main); returns its .config once it exits.</summary>
-		private static XmlDocument RunConfigurationUpdate(string configured, out string dir)
+		/// of this folder in a process of its own (see Main), with the tests' database and the
+		/// settings given as key, value pairs; returns what it printed once it exits.</summary>
+		private static string RunConfigurationUpdate(string arg, out string dir, params string[] settings)
 		{
 			Db.Seed();
 			dir = Path.Combine(Path.GetTempPath(), "cyriLix-config-" + Guid.NewGuid().ToString("N"));
@@ -58,17 +93,25 @@ namespace cyriLix.Tests
 			doc.Load(Path.Combine(dir, "cyriLix.exe.config"));
 			foreach (string key in new[] { "server", "database", "uid", "pwd" })
 				Setting(doc, key).Value = System.Configuration.ConfigurationSettings.AppSettings[key];
-			Setting(doc, "configured").Value = configured;
+			for (int i = 0; i < settings.Length; i += 2)
+				Setting(doc, settings[i]).Value = settings[i + 1];
 			Setting(doc, "reportsdir").Value = "C:\\";
 			doc.Save(config);
 
-			string args = Path.Combine(dir, "cyriLix.Tests.exe") + (configured == "Y" ? " menu" : "");
-			Process child = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false });
+			string args = Path.Combine(dir, "cyriLix.Tests.exe") + " " + arg;
+			Process child = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
+			System.Threading.Tasks.Task<string> output = child.StandardOutput.ReadToEndAsync();
 			bool exited = child.WaitForExit(60000);
 			if (!exited)
 				child.Kill();
 			Assert.True(exited);
-			doc.Load(config);
+			return output.Result;
+		}
+
+		private static XmlDocument Saved(string dir)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(Path.Combine(dir, "cyriLix.Tests.exe.config"));
 			return doc;
 		}
 

@@ -87,6 +87,25 @@ namespace cyriLix.Tests
 		}
 
 		[Fact]
+		public void AnActualQtyThatIsNotANumberOrNotSavedSaysSo()
+		{
+			using (mainForm form = OpenStockTake())
+			using (Dialogs dialogs = new Dialogs("OK", "OK", "OK"))
+			{
+				EnterActual(form, 1, "four");
+				Db.Refuse("UPDATE", "StockTakeBatch", "1");
+				EnterActual(form, 1, "4");
+				Assert.Equal(2, dialogs.Seen.Count);
+				Assert.All(dialogs.Seen, seen => Assert.StartsWith("Error: The following error occurred:", seen));
+				Assert.Equal(3, Stored("ActualQty", "P100"));
+
+				Db.Query("DROP TRIGGER refuse");
+				EnterActual(form, 1, "4");
+				Assert.Equal(4, Stored("ActualQty", "P100"));
+			}
+		}
+
+		[Fact]
 		public void SeriallyTrackedItemsTakeOnlyZeroOrOne()
 		{
 			using (mainForm form = OpenStockTake())
@@ -101,6 +120,20 @@ namespace cyriLix.Tests
 				Assert.Equal(0, Stored("ActualQty", "H200"));
 				Assert.Equal(-1, Stored("ProposedAdj", "H200"));
 				Assert.Single(dialogs.Seen);
+			}
+		}
+
+		[Fact]
+		public void AStoredCountThatCannotBeLookedUpLeavesLaterCountsSaved()
+		{
+			using (mainForm form = OpenStockTake())
+			using (new Dialogs("OK", "OK"))
+			{
+				Db.Query("DELETE FROM StockTakeBatch WHERE ItemNumber = 'H200'");
+				EnterActual(form, 0, "3");
+				Assert.Equal("0", UI.Find<TextBox>(form, "tbNewAdjustment").Text);
+				EnterActual(form, 1, "4");
+				Assert.Equal(4, Stored("ActualQty", "P100"));
 			}
 		}
 
@@ -156,6 +189,10 @@ namespace cyriLix.Tests
 					}))
 					breakDown.PerformClick();
 				Assert.Equal(new[] { "B1", "B2" }, batches);
+
+				UI.Find<ComboBox>(form, "cmbAnalysis2").SelectedIndex = 2;
+				Assert.Empty(Items(form));
+				Assert.False(breakDown.Enabled);
 			}
 		}
 
@@ -201,6 +238,20 @@ namespace cyriLix.Tests
 				Assert.Equal(10, Db.Scalar("SELECT Quantity FROM StockLevels WHERE ItemNumber = 'A300'"));
 				SelectRow(form, 1);
 				Assert.Equal("3", UI.Find<TextBox>(form, "tbExpectedQty").Text);
+			}
+		}
+
+		[Fact]
+		public void AFailedApplySaysSoAndChangesNoStock()
+		{
+			using (mainForm form = OpenStockTake())
+			using (Dialogs dialogs = new Dialogs("Yes", "OK", "OK"))
+			{
+				Db.Refuse("INSERT", "StockLevels", "1");
+				UI.Click(form, "ApplyStockAdjustments");
+				Assert.StartsWith("Error: The following error occurred:", dialogs.Seen[1]);
+				Assert.Equal(2, dialogs.Seen.Count);
+				Assert.Equal(5, Db.Scalar("SELECT Quantity FROM StockLevels WHERE ItemNumber = 'P100' AND Disposition = 'S'"));
 			}
 		}
 	}
