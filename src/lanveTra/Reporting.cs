@@ -33,7 +33,10 @@ namespace lanveTra
 			ReportDocument doc = getReport(ReportName, htParams);
 			// Null means getReport already showed an error, so nothing prints.
 			if (doc != null)
+			{
 				doc.PrintToPrinter(1,true,0,0);
+				doc.Close();
+			}
 		}
 
 		public ReportDocument getReport(string ReportName, Hashtable htParams)
@@ -62,15 +65,17 @@ namespace lanveTra
 					myParamField.ApplyCurrentValues(myParamValues);
 				}	
 				
-				Logon(doc, ConfigurationSettings.AppSettings[cyriLix.pelneBex.Server],
+				if (!Logon(doc, ConfigurationSettings.AppSettings[cyriLix.pelneBex.Server],
 					ConfigurationSettings.AppSettings[cyriLix.pelneBex.Database],
 					ConfigurationSettings.AppSettings[cyriLix.pelneBex.UserID],
-					ConfigurationSettings.AppSettings[cyriLix.pelneBex.Password]);
+					ConfigurationSettings.AppSettings[cyriLix.pelneBex.Password]))
+					throw new Exception("Unable to log on to the report's database");
 				
 				return doc;
 			}
 			catch(Exception myException)
 			{
+				doc.Close();
 				// A missing file gets a path hint; any other failure shows the library message.
 				if (!File.Exists(ReportName))
 					MessageBox.Show(	
@@ -85,7 +90,7 @@ namespace lanveTra
 				
 				DateTime t = DateTime.Now;
 				Trace.WriteLine(t.ToString() + " Crystal Error:" + myException.Message);
-				// Callers get null on any failure, including logon errors thrown here.
+				// Callers get null on any failure, including a failed logon.
 				return null;
 			}
 		}

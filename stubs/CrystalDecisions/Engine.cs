@@ -43,6 +43,15 @@ namespace CrystalDecisions.CrystalReports.Engine
 			fileName = path;
 		}
 
+		/// <summary>Lets go of the loaded report: its parameters, tables and subreports.</summary>
+		public void Close()
+		{
+			DataDefinition = new DataDefinition();
+			Database = new Database();
+			ReportDefinition = new ReportDefinition();
+			fileName = null;
+		}
+
 		public ReportDocument OpenSubreport(string name)
 		{
 			ReportDocument sub = new ReportDocument();
