@@ -298,23 +298,23 @@ namespace cyriLix
 		/// </summary>
 		private void Config_Load(object sender, System.EventArgs e)
 		{
-			this.tbServerName.Text = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.Server];
-			this.tbDatabase.Text = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.Database];
-			this.tbPassword.Text = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.Password];
+			this.tbServerName.Text = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.Server];
+			this.tbDatabase.Text = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.Database];
+			this.tbPassword.Text = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.Password];
 
 			// A stored value of exactly "C:\\" is shown as the Reports folder under the startup
 			// path instead.
-			if (System.Configuration.ConfigurationSettings.AppSettings[pelneBex.ReportsDir] == "C:\\")
+			if (System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] == "C:\\")
 				tbReportsDir.Text = System.Windows.Forms.Application.StartupPath + "\\Reports\\";
 			else
-				tbReportsDir.Text = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.ReportsDir];
+				tbReportsDir.Text = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir];
 
-			this.tbUserID.Text = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.UserID];
+			this.tbUserID.Text = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.UserID];
 
 			// Only an exact "Y" ticks a box; "y", "N" or a missing key all leave it unticked.
-			this.cbxBarCode.Checked = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.PreviewBarcode] == "Y";
-			this.cbxGoodsIn.Checked = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.PreviewGoodsIn] == "Y";
-			this.cbxProposedStkAdj.Checked = System.Configuration.ConfigurationSettings.AppSettings[pelneBex.PreviewStkAdj] == "Y";
+			this.cbxBarCode.Checked = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.PreviewBarcode] == "Y";
+			this.cbxGoodsIn.Checked = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.PreviewGoodsIn] == "Y";
+			this.cbxProposedStkAdj.Checked = System.Configuration.ConfigurationSettings.AppSettings[AppSettingKeys.PreviewStkAdj] == "Y";
 		}
 
 		/// <summary>
@@ -334,25 +334,25 @@ namespace cyriLix
 			doc.Load(myFileName);
 
 			// update the DB NAME value.
-			XmlNode node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.Database + "']/@value" );
+			XmlNode node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.Database + "']/@value" );
 			// Each key must already exist in the file; a missing one leaves node null and throws
 			// here.
 			node.Value = this.tbDatabase.Text;
 
 			// update the server value.
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.Server + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.Server + "']/@value" );
 			node.Value = this.tbServerName.Text;
 
 			// update the UID value.
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.UserID + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.UserID + "']/@value" );
 			node.Value = this.tbUserID.Text;
 
 			// update the PWD value.
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.Password + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.Password + "']/@value" );
 			node.Value = this.tbPassword.Text;
 
 			// udpate the Reports Directory value
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.ReportsDir + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.ReportsDir + "']/@value" );
 			// Always stored with a trailing backslash, e.g. "D:\\Rpt" becomes "D:\\Rpt\\".
 			if (tbReportsDir.Text.EndsWith("\\"))
 				node.Value = tbReportsDir.Text;
@@ -360,28 +360,28 @@ namespace cyriLix
 				node.Value = tbReportsDir.Text + "\\";
 			
 			// update the preview barcode check button
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.PreviewBarcode + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.PreviewBarcode + "']/@value" );
 			if (cbxBarCode.Checked)
 				node.Value = "Y";
 			else
 				node.Value = "N";
 
 			// update the preview goods in check button
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.PreviewGoodsIn + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.PreviewGoodsIn + "']/@value" );
 			if (cbxGoodsIn.Checked)
 				node.Value = "Y";
 			else
 				node.Value = "N";
 
 			// update the preview proposed stock adj check button
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.PreviewStkAdj + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.PreviewStkAdj + "']/@value" );
 			if (cbxProposedStkAdj.Checked)
 				node.Value = "Y";
 			else
 				node.Value = "N";
 
 			// update the configured flag
-			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + pelneBex.Configured + "']/@value" );
+			node = doc.SelectSingleNode("configuration/appSettings/add[@key='" + AppSettingKeys.Configured + "']/@value" );
 			// Set last, so it is only saved together with all the other values.
 			node.Value = "Y";
 			try

@@ -126,7 +126,7 @@ namespace cyriLix
 
 			// An unconfigured program has no database to clear down yet; Load opens the
 			// Configuration dialog first.
-			if (ConfigurationSettings.AppSettings[pelneBex.Configured] == "Y")
+			if (ConfigurationSettings.AppSettings[AppSettingKeys.Configured] == "Y")
 				ClearDown();
 		}
 
@@ -150,10 +150,10 @@ namespace cyriLix
 		/// </summary>
 		public static void setConnectionString(SqlConnection connection)
 		{
-			string database = ConfigurationSettings.AppSettings[pelneBex.Database];
-			string user		= ConfigurationSettings.AppSettings[pelneBex.UserID];
-			string password	= ConfigurationSettings.AppSettings[pelneBex.Password];
-			string server	= ConfigurationSettings.AppSettings[pelneBex.Server];
+			string database = ConfigurationSettings.AppSettings[AppSettingKeys.Database];
+			string user		= ConfigurationSettings.AppSettings[AppSettingKeys.UserID];
+			string password	= ConfigurationSettings.AppSettings[AppSettingKeys.Password];
+			string server	= ConfigurationSettings.AppSettings[AppSettingKeys.Server];
 			
 			string connectionString = "database=" + database + ";user id=" + user + ";password=" + password + ";server=" + server + ";Connect Timeout=3600";
 			connection.ConnectionString = connectionString;
@@ -1649,9 +1649,9 @@ namespace cyriLix
 			{
 				// The report path is the reports-directory setting joined directly to the file
 				// name, so that setting has to end with a path separator.
-				ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + ConfigurationSettings.AppSettings[pelneBex.BarCodeReport];
+				ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + ConfigurationSettings.AppSettings[AppSettingKeys.BarCodeReport];
 				parameters.Add("reference",ReferenceNo);
-                if (ConfigurationSettings.AppSettings[pelneBex.PreviewBarcode] == "Y")
+                if (ConfigurationSettings.AppSettings[AppSettingKeys.PreviewBarcode] == "Y")
 				{
 					Form report = new report(ReportFile, parameters);
 					report.ShowDialog();
@@ -1665,10 +1665,10 @@ namespace cyriLix
 
 			//Print Goods In report
 			this.Cursor = Cursors.WaitCursor;
-            ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + ConfigurationSettings.AppSettings[pelneBex.GoodsInReport];
+            ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + ConfigurationSettings.AppSettings[AppSettingKeys.GoodsInReport];
 			parameters = new System.Collections.Hashtable();
 			parameters.Add("reference", ReferenceNo);
-            if (ConfigurationSettings.AppSettings[pelneBex.PreviewGoodsIn] == "Y")
+            if (ConfigurationSettings.AppSettings[AppSettingKeys.PreviewGoodsIn] == "Y")
 			{
 				Form report = new report(ReportFile, parameters);
 				report.ShowDialog();
@@ -1764,7 +1764,7 @@ namespace cyriLix
                     // The preview and the print are each wrapped in their own try block, so a
                     // report failure is traced to diag.txt and never stops the adjustments from
                     // being applied.
-                    if (ConfigurationSettings.AppSettings[pelneBex.PreviewStkAdj] == "Y")
+                    if (ConfigurationSettings.AppSettings[AppSettingKeys.PreviewStkAdj] == "Y")
 					{
 						try 
 						{
@@ -1865,9 +1865,9 @@ namespace cyriLix
 			{
 				string ReportFile = null;
 				if (Preview)
-					ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + "StockAdjustment.rpt";
+					ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + "StockAdjustment.rpt";
 				else
-					ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + "StockAdjustmentSummary.rpt";
+					ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + "StockAdjustmentSummary.rpt";
 
 				Hashtable parameters = StockAdjustmentReportParams(Title, DetailedReport);
 
@@ -1885,9 +1885,9 @@ namespace cyriLix
 			{
 				string ReportFile = null;
 				if (Preview)
-					ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + "StockAdjustment.rpt";
+					ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + "StockAdjustment.rpt";
 				else
-					ReportFile = ConfigurationSettings.AppSettings[pelneBex.ReportsDir] + "StockAdjustmentSummary.rpt";
+					ReportFile = ConfigurationSettings.AppSettings[AppSettingKeys.ReportsDir] + "StockAdjustmentSummary.rpt";
 
 				Hashtable parameters = StockAdjustmentReportParams(Title, DetailedReport);
 
@@ -1902,7 +1902,7 @@ namespace cyriLix
 			this.Cursor = Cursors.WaitCursor;
 			if (dtParent.Rows.Count > 0)
 			{
-                if (ConfigurationSettings.AppSettings[pelneBex.PreviewStkAdj] == "Y")
+                if (ConfigurationSettings.AppSettings[AppSettingKeys.PreviewStkAdj] == "Y")
 				{
 					try 
 					{

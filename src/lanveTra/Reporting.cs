@@ -65,10 +65,10 @@ namespace lanveTra
 					myParamField.ApplyCurrentValues(myParamValues);
 				}	
 				
-				if (!Logon(doc, ConfigurationSettings.AppSettings[cyriLix.pelneBex.Server],
-					ConfigurationSettings.AppSettings[cyriLix.pelneBex.Database],
-					ConfigurationSettings.AppSettings[cyriLix.pelneBex.UserID],
-					ConfigurationSettings.AppSettings[cyriLix.pelneBex.Password]))
+				if (!Logon(doc, ConfigurationSettings.AppSettings[cyriLix.AppSettingKeys.Server],
+					ConfigurationSettings.AppSettings[cyriLix.AppSettingKeys.Database],
+					ConfigurationSettings.AppSettings[cyriLix.AppSettingKeys.UserID],
+					ConfigurationSettings.AppSettings[cyriLix.AppSettingKeys.Password]))
 					throw new Exception("Unable to log on to the report's database");
 				
 				return doc;

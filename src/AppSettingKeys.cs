@@ -3,7 +3,7 @@ namespace cyriLix
 	/// <summary>
 	/// appSettings key names; each must match an add key in the config file, or Update throws.
 	/// </summary>
-	public class pelneBex
+	public class AppSettingKeys
 	{
 		public static string ReportsDir = "reportsdir";
 		public static string Server = "server";
