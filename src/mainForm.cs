@@ -435,7 +435,7 @@ namespace cyriLix
 			daRefNos.Fill(dsRefNos1);
 			// Goods-in controls are enabled only when at least one reference exists. With none,
 			// the combo has no selection and getReceipt clears the receipt grid.
-			bool haveRefs = dsRefNos1.Tables[0].Rows.Count > 0;
+			bool haveRefs = dsRefNos1.dbo_spReferenceNumbers.Rows.Count > 0;
 			cmbGoodsInReferenceNumbers.Enabled	= haveRefs;
 			RemoveReceipt.Enabled				= haveRefs;
 			PostReceipt.Enabled					= haveRefs;
@@ -1574,7 +1574,7 @@ namespace cyriLix
             // Anything other than "Y" in the Configured setting opens the Config dialog first. If
             // that dialog is closed, by Update or otherwise, Exit is requested and Load goes no
             // further, as the database may not be set up yet.
-            if (ConfigurationSettings.AppSettings["Configured"] != "Y") 
+            if (ConfigurationSettings.AppSettings[AppSettingKeys.Configured] != "Y") 
 			{
                 System.Windows.Forms.Form config = new Config();
                 if (config.ShowDialog() != DialogResult.OK)

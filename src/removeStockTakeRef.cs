@@ -212,7 +212,7 @@ namespace cyriLix
 			dsUploadBatchRefs1.Clear();
 			daUploadBatchRefs.Fill(dsUploadBatchRefs1);
 			// List is disabled when there are no references to pick.
-			cmbUploadReference.Enabled = dsUploadBatchRefs1.Tables[0].Rows.Count > 0;
+			cmbUploadReference.Enabled = dsUploadBatchRefs1._Table.Rows.Count > 0;
 			
 		}
 
