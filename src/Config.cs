@@ -393,8 +393,7 @@ namespace cyriLix
 			}
 			catch (Exception ex)
 			{
-				string msg = ex.Message;
-				MessageBox.Show("The following error occurred:\n\n" + msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("The following error occurred:\n\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 	}

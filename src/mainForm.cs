@@ -155,8 +155,7 @@ namespace cyriLix
 			string password	= ConfigurationSettings.AppSettings[AppSettingKeys.Password];
 			string server	= ConfigurationSettings.AppSettings[AppSettingKeys.Server];
 			
-			string connectionString = "database=" + database + ";user id=" + user + ";password=" + password + ";server=" + server + ";Connect Timeout=3600";
-			connection.ConnectionString = connectionString;
+			connection.ConnectionString = "database=" + database + ";user id=" + user + ";password=" + password + ";server=" + server + ";Connect Timeout=3600";
 		}
 		
 		#endregion
@@ -275,8 +274,7 @@ namespace cyriLix
 			}
 			catch (Exception ex)
 			{
-				string strMessage = ex.Message;
-				MessageBox.Show("The following error occurred:\n\n" + strMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("The following error occurred:\n\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			finally
 			{
@@ -305,8 +303,7 @@ namespace cyriLix
 				// Both rows are inserted at index 0, so the one added last ends up first. The list
 				// ends as 0 = "Items with No Analysis" (code ""), 1 = "Everything" (code "%"), and
 				// then the rows from the database.
-				DataRow newR = null;
-				newR = dsAnalysis1.Tables[0].NewRow();
+				DataRow newR = dsAnalysis1.Tables[0].NewRow();
 				newR["AnalysisDescription"] = "Everything";
 				newR["AnalysisCode"] = "%";
 				dsAnalysis1.Tables[0].Rows.InsertAt(newR, 0);
@@ -1745,15 +1742,12 @@ namespace cyriLix
 
 		private void ApplyStockAdjustments_Click(object sender, System.EventArgs e)
 		{
-			bool bDone = false;
 			this.Cursor = Cursors.WaitCursor;
 			LockControls(false);
 
 			// An empty grid is reported as nothing to apply.
 			if (dtParent.Rows.Count > 0)
 			{
-
-				bDone = true;
 				string strMessage = "Apply Stock Adjustments\n";
 				strMessage += "\nAnalysis Filter 1 = '" + cmbAnalysis1.Text + "'\n";
 				strMessage += "\nAnalysis Filter 2 = '" + cmbAnalysis2.Text + "'\n";
@@ -1787,18 +1781,16 @@ namespace cyriLix
 						System.Diagnostics.Trace.WriteLine(System.DateTime.Now.ToString() + " Error in Print on Apply:" + x2.Message);
 					}
 
-					bDone = applyStockAdjustments();
+					bool bDone = applyStockAdjustments();
 					this.Cursor = Cursors.Default;
 					if (bDone)
 						MessageBox.Show("Adjustments applied.", "Adjust Stock",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					refreshData();
 				}
-				else bDone = false;
 			}
 			else
 			{
 				MessageBox.Show("No Adjustments to apply!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				bDone = false;
 			}
 			
 			this.Cursor = Cursors.Default;
@@ -1951,12 +1943,11 @@ namespace cyriLix
 				btnShowBreakDown.Enabled = (dr["MultipleCounts"].ToString() == "MULTIPLE COUNT");
 				mbMultiButtonEnabled = btnShowBreakDown.Enabled;
 			}
-			catch (Exception ex)
+			catch
 			{
 				// No current row, such as an empty grid: nothing to break down.
 				btnShowBreakDown.Enabled = false;
 				mbMultiButtonEnabled = false;
-				string strMessage = ex.Message;
 			}
 		}
 		
@@ -1972,14 +1963,12 @@ namespace cyriLix
 			// Uses the same binding manager as the detail text boxes, so the row returned is the
 			// one they show. It throws when there is no current row.
 			System.Windows.Forms.BindingManagerBase cm = this.dgStockTakeResults.BindingContext[this.dgStockTakeResults.DataSource, this.dgStockTakeResults.DataMember];
-			System.Data.DataRow dr = ((System.Data.DataRowView)cm.Current).Row;
-			return dr ;
+			return ((System.Data.DataRowView)cm.Current).Row;
 		}
 	
 		private void dgStockTakeResults_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			System.Drawing.Point pt = new Point(e.X, e.Y);
-			DataGrid.HitTestInfo hti = dgStockTakeResults.HitTest(pt);
+			DataGrid.HitTestInfo hti = dgStockTakeResults.HitTest(e.X, e.Y);
 
 			if ( hti.Type == DataGrid.HitTestType.Cell )
 			{
@@ -2099,7 +2088,6 @@ namespace cyriLix
 					return;
 				}
 
-				sqlCmnd = new SqlCommand();
 				sqlCmnd.Connection = conn;
 				sqlCmnd.CommandText = "EXECUTE spNewAdjQuantity @ItemNumber, @SerialNumber, @Disposition, @ActualAdj";
 				sqlCmnd.Parameters.Add("@ItemNumber", currentRow["ItemNumber"]);
@@ -2125,8 +2113,7 @@ namespace cyriLix
 			}
 			catch (Exception ex)
 			{
-				string strMessage = ex.Message;
-				MessageBox.Show("The following error occurred:\n\n" + strMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("The following error occurred:\n\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			dgStockTakeResults.Focus();
 		}
@@ -2143,8 +2130,6 @@ namespace cyriLix
 				DataRow currentRow = getStockTakeResultsSelectedRow();
 
 				bool isSerial = (currentRow["SeriallyTracked"].ToString() == "1");
-
-				SqlCommand sqlCmnd = new SqlCommand();
 
 				if ((isSerial) && ((iNewAdj != 0) && (iNewAdj!=1)))
 				{

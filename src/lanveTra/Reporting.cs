@@ -45,8 +45,7 @@ namespace lanveTra
 			try
 			{
 				doc.Load(ReportName);					
-				ParameterFieldDefinitions myParamFields;			
-				myParamFields = doc.DataDefinition.ParameterFields;
+				ParameterFieldDefinitions myParamFields = doc.DataDefinition.ParameterFields;
 			
 				foreach (ParameterFieldDefinition myParamField in myParamFields)
 				{
@@ -88,8 +87,7 @@ namespace lanveTra
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 				
-				DateTime t = DateTime.Now;
-				Trace.WriteLine(t.ToString() + " Crystal Error:" + myException.Message);
+				Trace.WriteLine(DateTime.Now.ToString() + " Crystal Error:" + myException.Message);
 				// Callers get null on any failure, including a failed logon.
 				return null;
 			}
