@@ -211,7 +211,7 @@ namespace cyriLix
 		{
 			try
 			{
-				SqlDataAdapter myCommand = new SqlDataAdapter();
+				SqlDataAdapter adapter = new SqlDataAdapter();
 
 				dsBatchItems = new DataSet();
 
@@ -239,11 +239,11 @@ namespace cyriLix
 				cmdStockTakeInfo.Parameters["@Analysis1"].Value = Analysis1;
 				cmdStockTakeInfo.Parameters["@Analysis2"].Value = Analysis2;
 
-				myCommand.SelectCommand = cmdStockTakeInfo;
+				adapter.SelectCommand = cmdStockTakeInfo;
 				if (conn.State == ConnectionState.Closed)
 					conn.Open();
 
-				myCommand.Fill(dsBatchItems);
+				adapter.Fill(dsBatchItems);
 			
 				// Fill with no table name creates a table called "Table". It is renamed here, and
 				// the binding code below relies on dtParent holding this table.
@@ -295,10 +295,10 @@ namespace cyriLix
 				SqlCommand cmd = new SqlCommand();
 				cmd.Connection = cmdStockTakeInfo.Connection;
 				cmd.CommandText = "EXECUTE spGetAnalysisCode1";
-				SqlDataAdapter myCommand = new SqlDataAdapter();
-				myCommand.SelectCommand = cmd;
+				SqlDataAdapter adapter = new SqlDataAdapter();
+				adapter.SelectCommand = cmd;
 				dsAnalysis1 = new DataSet();
-				myCommand.Fill(dsAnalysis1, "AnalCode");
+				adapter.Fill(dsAnalysis1, "AnalCode");
 				
 				// Both rows are inserted at index 0, so the one added last ends up first. The list
 				// ends as 0 = "Items with No Analysis" (code ""), 1 = "Everything" (code "%"), and
@@ -355,10 +355,10 @@ namespace cyriLix
 			cmd.CommandText = "EXECUTE spGetAnalysisCode2 @Analysis1";
 			cmd.Parameters.Add("@Analysis1", Anal1);
 			
-			SqlDataAdapter myCommand = new SqlDataAdapter();
-			myCommand.SelectCommand = cmd;
+			SqlDataAdapter adapter = new SqlDataAdapter();
+			adapter.SelectCommand = cmd;
 			dsAnalysis2 = new DataSet();
-			myCommand.Fill(dsAnalysis2);
+			adapter.Fill(dsAnalysis2);
 
 			// This list uses the reverse insert order from Analysis 1, so it ends as 0 =
 			// "Everything" (%) and 1 = "Items with No Analysis" (""). Code that picks entries by
@@ -1583,10 +1583,10 @@ namespace cyriLix
 			
 			this.Cursor = Cursors.AppStarting;
 
-			string traceFileDirectory=System.Windows.Forms.Application.StartupPath + @"\diag.txt";
+			string traceFile=System.Windows.Forms.Application.StartupPath + @"\diag.txt";
 			// The trace file is opened in append mode, so diag.txt grows across runs. AutoFlush
 			// writes every trace line straight to disk.
-			System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(new System.IO.FileStream(traceFileDirectory,System.IO.FileMode.Append)));
+			System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(new System.IO.FileStream(traceFile,System.IO.FileMode.Append)));
 			System.Diagnostics.Trace.AutoFlush=true;
 			
 			// Analysis lists have to be loaded before refreshData, because getStockTake reads the
@@ -2014,8 +2014,8 @@ namespace cyriLix
 
 		private void menuItem4_Click(object sender, System.EventArgs e)
 		{
-			Form aboutFormater = new aboutForm();
-			aboutFormater.ShowDialog();
+			Form about = new aboutForm();
+			about.ShowDialog();
 		}
 
 		private void menuItem6_Click(object sender, System.EventArgs e)

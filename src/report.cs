@@ -78,8 +78,8 @@ namespace cyriLix
 		{
 			// Report is built on load, so the file and parameters are checked only when the form
 			// is shown.
-			Reporting report = new Reporting();			
-			report.viewReport(crystalReportViewer1, m_reportname, m_htParams);
+			Reporting reporter = new Reporting();
+			reporter.viewReport(crystalReportViewer1, m_reportname, m_htParams);
 		}
 	}
 }
