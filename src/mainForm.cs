@@ -30,7 +30,6 @@ namespace cyriLix
 		private bool                                 mbIsLoading = false;
 		private System.Windows.Forms.BindingManagerBase bindingManager;
 		private System.Data.DataSet dsBatchItems;
-		private System.Data.DataSet dsItemHistory;
 		private System.Data.DataSet dsAnalysis1;
 		private System.Data.DataSet dsAnalysis2;
 		private System.Data.DataTable dtParent;
