@@ -118,6 +118,8 @@ namespace cyriLix
 		{
 			// Required for Windows Form Designer support
 			InitializeComponent();
+			// On focus, Mono's DataGrid asks an empty list that allows new rows for row 0; this read-only grid adds none.
+			dsReceipt1.spGetReceipt.DefaultView.AllowNew = false;
 
 			// This must come before ClearDown, which opens the connection straight away and needs
 			// the string built from app settings.
@@ -259,6 +261,9 @@ namespace cyriLix
 				dtParent.Columns["ANAL1"].ColumnMapping = System.Data.MappingType.Hidden;
 				dtParent.Columns["ANAL2"].ColumnMapping = System.Data.MappingType.Hidden;
 				dtParent.Columns["srrp"].ColumnMapping = System.Data.MappingType.Hidden;
+
+				// On focus, Mono's DataGrid asks an empty list that allows new rows for row 0; this read-only grid adds none.
+				dtParent.DefaultView.AllowNew = false;
 
 				// Rebinding the grid replaces the row source, so bindControls has to run again
 				// afterwards to point the detail text boxes and the binding manager at the new

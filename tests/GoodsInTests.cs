@@ -62,11 +62,15 @@ namespace cyriLix.Tests
 		public void PostingWithoutBarCodesPrintsNoLabels()
 		{
 			Db.Seed();
+			Db.Query("DELETE FROM GoodsIn WHERE ReferenceNo = 'GRN2'");
 			UI.Printed();
 			using (mainForm form = UI.Open())
 			using (new Dialogs("No"))
 			{
 				UI.Click(form, "PostReceipt");
+				UI.Find<DataGrid>(form, "dgReceipts").Focus();
+				Application.DoEvents();
+				Assert.True(form.Visible, "focus on the empty grid closed the window");
 				string printed = UI.Printed();
 				Assert.DoesNotContain("BarCodes.rpt", printed);
 				Assert.Contains("Report: GoodsIn.rpt", printed);

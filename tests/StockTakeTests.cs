@@ -67,6 +67,9 @@ namespace cyriLix.Tests
 				Assert.Equal(new[] { "%", "", "CHG" }, UI.Column(analysis2.DataSource, "AnalysisCode"));
 				analysis2.SelectedIndex = 2;
 				Assert.Empty(Items(form));
+				UI.Find<DataGrid>(form, "dgStockTakeResults").Focus();
+				Application.DoEvents();
+				Assert.True(form.Visible, "focus on the empty grid closed the window");
 				analysis1.SelectedIndex = 2;
 				Assert.Equal(new[] { "A300" }, Items(form));
 				analysis2.SelectedIndex = 1;
